@@ -61,8 +61,8 @@ namespace PreViewControl.SDL2_CS
        
         #region release
         /// <summary>
-        /// Destroys every model's texture, renderer and window under the lock, then shuts SDL down.
-        /// After this the service cannot draw until SDL is set up again.
+        /// Destroys every model's texture, renderer and window under the lock and forgets them, then
+        /// shuts SDL down. After this the service cannot draw until Init sets SDL up again.
         /// </summary>
         public void Dispose() 
         {
@@ -82,8 +82,10 @@ namespace PreViewControl.SDL2_CS
                     }
 
                 }
+                DevRenders.Clear();
             }
             SDL2.SDL.SDL_Quit();
+            isInit = false;
         }
 
         /// <summary>
@@ -875,6 +877,12 @@ namespace PreViewControl.SDL2_CS
                  SDL2.SDL.SDL_SetRenderDrawColor(model.pRender, 0, 0, 0, 255);
                  SDL2.SDL.SDL_RenderClear(model.pRender);
                 SDL2.SDL.SDL_RenderCopyEx(model.pRender, model.pTexture, IntPtr.Zero, ref dstRect, model.m_angle, ref center, model.m_RendererFlip);
+                // The detected screen's outline goes over the frame, in green.
+                if (model.m_isOpenDesktopDetect)
+                {
+                    SDL2.SDL.SDL_SetRenderDrawColor(model.pRender, 0, 255, 0, 255);
+                    SDL2.SDL.SDL_RenderDrawLines(model.pRender, model.m_crosPoints, model.m_crosPoints.Length);
+                }
                 SDL2.SDL.SDL_RenderPresent(model.pRender);
         }
         #endregion
