@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using PreViewControl.SDL2_CS;
 using Xunit;
 using static SDL2.SDL;
@@ -17,6 +19,12 @@ namespace PreViewControl.Tests
         private static readonly Color Black = Color.FromArgb(0, 0, 0);
         private static readonly byte[] RedFrame = View.Bgr(64, 32, Red, Red);
         private static readonly byte[] BlueFrame = View.Bgr(64, 32, Blue, Blue);
+
+        // SDL's last error, to see that no freed handle reaches it again.
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern IntPtr SDL_GetError();
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern void SDL_ClearError();
 
         private static byte[] Repeat(int count, params byte[] run)
         {
@@ -268,7 +276,9 @@ namespace PreViewControl.Tests
                 view.Show(RedFrame, 64, 32);
                 SDL2Svc.Instance.ReSize(view.Key, view.Panel.Handle, 200, 100);
                 Assert.Equal(new Rectangle(0, 0, 200, 100), SDLRenderSvc.GetFirstContainerRect(view.Key));
+                SDL_ClearError();
                 view.Show(BlueFrame, 64, 32);
+                Assert.Equal("", Marshal.PtrToStringAnsi(SDL_GetError()));
                 Assert.Equal(new Rectangle(0, 0, 200, 100), SDLRenderSvc.GetRenderRect(view.Key));
                 Bitmap shown = view.Save();
                 Assert.Equal(new Size(200, 100), shown.Size);

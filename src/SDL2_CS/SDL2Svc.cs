@@ -121,8 +121,8 @@ namespace PreViewControl.SDL2_CS
 
         #region resize opration
         /// <summary>
-        /// The renderer is rebuilt at the new window size. Width and height are set to 0 so the
-        /// next frame always builds a new texture on the new renderer.
+        /// The renderer is rebuilt at the new window size. The freed texture is forgotten and width
+        /// and height are set to 0, so the next frame builds a new texture on the new renderer.
         /// </summary>
         internal void ReSize(int devKey,IntPtr handle,int width,int height)
         {
@@ -150,6 +150,7 @@ namespace PreViewControl.SDL2_CS
                     {
                         SDL2.SDL.SDL_DestroyRenderer(model.pRender);
                     }
+                    model.pTexture = IntPtr.Zero;
                     model.m_nWidth = 0;
                     model.m_nHeight = 0;
                     // The renderer is not checked here; if creation fails, pRender stays zero and
