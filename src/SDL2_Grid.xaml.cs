@@ -342,9 +342,9 @@ namespace PreViewControl
         }
 
         /// <summary>
-        /// Unregisters the panel under the device key held in its host's Tag. With isCloseForm
-        /// false the panel stays in place, which a full layout rebuild relies on before it clears
-        /// the children.
+        /// Unregisters the panel under the device key held in its host's Tag. With isCloseForm the
+        /// panel is detached and disposed; without it a full layout rebuild clears the children
+        /// next, so the host is disposed with its panel.
         /// </summary>
         private void RemoveFormHandle(UniformGrid uniformGrid, int index, bool isCloseForm = false)
         {
@@ -366,7 +366,12 @@ namespace PreViewControl
                     // Detaching the panel makes the host an empty placeholder again, so later
                     // lookups skip it.
                     winform.Child = null;
+                    panel.Dispose();
                 }
+            }
+            if (!isCloseForm)
+            {
+                winform.Dispose();
             }
         }
 
@@ -575,7 +580,7 @@ namespace PreViewControl
         }
 
         /// <summary>
-        /// Unregisters every panel from SDL but leaves the panels and hosts in place.
+        /// Unregisters every panel from SDL and disposes every host with its panel, empty ones too.
         /// </summary>
         private void ClearWinHandlePreview()
         {
