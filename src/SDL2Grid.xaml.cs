@@ -80,7 +80,7 @@ namespace PreViewControl
                         {
                             return;
                         }
-                        var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+                        var winform = child.Child as WindowsFormsHost;
                         if (winform.Child is Panel panel)
                         {
                             // The host's Tag holds the device key its panel was registered under.
@@ -104,7 +104,7 @@ namespace PreViewControl
                     {
                         return;
                     }
-                    var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+                    var winform = child.Child as WindowsFormsHost;
                     // Empty placeholder hosts carry no Panel and are left unsized.
                     if (winform.Child is Panel panel)
                     {
@@ -197,7 +197,7 @@ namespace PreViewControl
             {
                 return;
             }
-            var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+            var winform = child.Child as WindowsFormsHost;
             if (winform.Child is Panel panel)
             {
             }
@@ -214,10 +214,10 @@ namespace PreViewControl
             {
                 return;
             }
-            var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+            var winform = child.Child as WindowsFormsHost;
             if (winform.Child is Panel panel)
             {
-                PreViewControl.SDL2_CS.SDL2Svc.Instance.FreeZeen(key, panel.Handle, isFreeZeen);
+                SDL2Svc.Instance.FreeZeen(key, panel.Handle, isFreeZeen);
             }
         }
 
@@ -228,7 +228,7 @@ namespace PreViewControl
             {
                 return;
             }
-            var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+            var winform = child.Child as WindowsFormsHost;
             if (winform.Child is Panel panel)
             {
                 // A negative Tag means the panel is not registered under any device.
@@ -237,10 +237,10 @@ namespace PreViewControl
                 {
                     // The old registration is dropped before the new one is added, so the panel is
                     // never listed under both devices.
-                    PreViewControl.SDL2_CS.SDL2Svc.Instance.RemoveOneHandle(oldKey, panel.Handle);
+                    SDL2Svc.Instance.RemoveOneHandle(oldKey, panel.Handle);
                 }
                 winform.Tag = key;
-                PreViewControl.SDL2_CS.SDL2Svc.Instance.AddNewHandle(key, panel.Handle);
+                SDL2Svc.Instance.AddNewHandle(key, panel.Handle);
             }
         }
 
@@ -288,7 +288,7 @@ namespace PreViewControl
             {
                 return;
             }
-            var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+            var winform = child.Child as WindowsFormsHost;
             if (winform.Child is Panel panel)
             {
                 return;
@@ -296,14 +296,14 @@ namespace PreViewControl
             winform.Tag = key;
             // The host stays hidden while the panel is attached and the layout pass runs. SDL
             // receives the handle only after the host is visible again.
-            winform.Visibility = System.Windows.Visibility.Hidden;
+            winform.Visibility = Visibility.Hidden;
             var pan = new Panel();
             pan.BackColor = System.Drawing.Color.Black;
             pan.Dock = System.Windows.Forms.DockStyle.Fill;
             winform.Child = pan;
             this.UpdateLayout();
-            winform.Visibility = System.Windows.Visibility.Visible;
-            PreViewControl.SDL2_CS.SDL2Svc.Instance.AddNewHandle(key, pan.Handle);
+            winform.Visibility = Visibility.Visible;
+            SDL2Svc.Instance.AddNewHandle(key, pan.Handle);
         }
 
         /// <summary>
@@ -353,13 +353,13 @@ namespace PreViewControl
             {
                 return;
             }
-            var winform = child.Child as System.Windows.Forms.Integration.WindowsFormsHost;
+            var winform = child.Child as WindowsFormsHost;
             if (winform.Child is Panel panel)
             {
                 var key = System.Convert.ToInt32(winform.Tag);
                 if (key >= 0)
                 {
-                    PreViewControl.SDL2_CS.SDL2Svc.Instance.RemoveOneHandle(key, panel.Handle);
+                    SDL2Svc.Instance.RemoveOneHandle(key, panel.Handle);
                 }
                 if (isCloseForm)
                 {
@@ -382,7 +382,7 @@ namespace PreViewControl
 
         private void UpdateFrameEvent(object sender, UpdateFrameEventArg e)
         {
-            this.PreivewImage(e.DeviceKey, e.Data, e.Width, e.Height, e.Size);
+            this.PreviewImage(e.DeviceKey, e.Data, e.Width, e.Height, e.Size);
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace PreViewControl
                     // A placeholder with no panel and no Tag, so nothing is registered for it.
                     this.PreviewGrid.Children.Add(new Border
                     {
-                        Child = new System.Windows.Forms.Integration.WindowsFormsHost
+                        Child = new WindowsFormsHost
                         {
                             Width = (int)(this.PreviewGrid.ActualWidth),
                             Height = (int)((this.PreviewGrid.ActualHeight) / 2),
@@ -473,7 +473,7 @@ namespace PreViewControl
                     {
                         newGrid.Children.Add(new Border
                         {
-                            Child = new System.Windows.Forms.Integration.WindowsFormsHost
+                            Child = new WindowsFormsHost
                             {
                                 Width = (int)(this.PreviewGrid.ActualWidth) / 3,
                                 Height = (int)((this.PreviewGrid.ActualHeight) / 2),
@@ -500,16 +500,16 @@ namespace PreViewControl
                 // 左边1/2
                 if (keys[0] >= 0)
                 {
-                    this.SetOneVideoPreview(this.PreviewGrid, (int)(this.PreviewGrid.ActualWidth) / 2, (int)((this.PreviewGrid.ActualHeight)), keys[0]);
+                    this.SetOneVideoPreview(this.PreviewGrid, (int)(this.PreviewGrid.ActualWidth) / 2, (int)(this.PreviewGrid.ActualHeight), keys[0]);
                 }
                 else
                 {
                     this.PreviewGrid.Children.Add(new Border
                     {
-                        Child = new System.Windows.Forms.Integration.WindowsFormsHost
+                        Child = new WindowsFormsHost
                         {
                             Width = (int)(this.PreviewGrid.ActualWidth) / 2,
-                            Height = (int)((this.PreviewGrid.ActualHeight)),
+                            Height = (int)(this.PreviewGrid.ActualHeight),
                         }
                     });
                 }
@@ -532,7 +532,7 @@ namespace PreViewControl
                     {
                         newGrid.Children.Add(new Border
                         {
-                            Child = new System.Windows.Forms.Integration.WindowsFormsHost
+                            Child = new WindowsFormsHost
                             {
                                 Width = (int)(this.PreviewGrid.ActualWidth) / 2,
                                 Height = (int)((this.PreviewGrid.ActualHeight) / 2),
@@ -568,7 +568,7 @@ namespace PreViewControl
                     {
                         this.PreviewGrid.Children.Add(new Border
                         {
-                            Child = new System.Windows.Forms.Integration.WindowsFormsHost
+                            Child = new WindowsFormsHost
                             {
                                 Width = width,
                                 Height = height,
@@ -628,16 +628,16 @@ namespace PreViewControl
             }
             catch (Exception)
             { }
-            PreViewControl.SDL2_CS.SDL2Svc.Instance.AddNewHandle(key, panel.Handle);
+            SDL2Svc.Instance.AddNewHandle(key, panel.Handle);
         }
 
         /// <summary>
         /// Frames are routed by device key. Which panes show them depends on the handles registered
         /// for that key.
         /// </summary>
-        private void PreivewImage(int devKey, IntPtr buf, int width, int height, int size)
+        private void PreviewImage(int devKey, IntPtr buf, int width, int height, int size)
         {
-            PreViewControl.SDL2_CS.SDL2Svc.Instance.UpdateByDevKey(devKey, buf, width, height, size);
+            SDL2Svc.Instance.UpdateByDevKey(devKey, buf, width, height, size);
         }
     }
 }
