@@ -116,7 +116,7 @@ namespace PreViewControl
 
         public static void SDL2_OffsetView(int devKey, bool isCheck, ref double offsetX, ref double offsetY)
         {
-            SDL2Svc.Instance.OffsetBykey(devKey, isCheck, ref offsetX, ref offsetY);
+            SDL2Svc.Instance.OffsetByKey(devKey, isCheck, ref offsetX, ref offsetY);
         }
 
         /// <summary>

@@ -71,13 +71,13 @@ namespace PreViewControl.SDL2_CS
                 // close devkey all windows
                 if (DevRenders.Count > 0)
                 {
-                    foreach (KeyValuePair<int, List<SDL2Model>> dep in DevRenders)
+                    foreach (KeyValuePair<int, List<SDL2Model>> entry in DevRenders)
                     {
-                        List<SDL2Model> Models = dep.Value;
+                        List<SDL2Model> Models = entry.Value;
                         if (Models == null) continue;
-                        foreach (SDL2Model uw in Models)
+                        foreach (SDL2Model model in Models)
                         {
-                            DestroyModel(uw,true);
+                            DestroyModel(model,true);
                         }
                     }
 
@@ -295,14 +295,14 @@ namespace PreViewControl.SDL2_CS
 
             foreach (SDL2Model model in Models)
             {
-                double val = model.m_previewPercent * Delta;
-                if (val >= model.m_maxScale)
+                double scale = model.m_previewPercent * Delta;
+                if (scale >= model.m_maxScale)
                 {
                     model.m_previewPercent = model.m_maxScale;
                 }
                 else
                 {
-                    model.m_previewPercent = val;
+                    model.m_previewPercent = scale;
                 }
             }
         }
@@ -387,28 +387,28 @@ namespace PreViewControl.SDL2_CS
             List<SDL2Model> Models = DevRenders[devKey];
             if (Models == null) return double.NaN;
 
-            double val1 = scaleDelta;
+            double appliedDelta = scaleDelta;
             foreach (SDL2Model model in Models)
             {
-                double val = model.m_previewPercent * scaleDelta;
-                if (val >= model.m_maxScale)
+                double scale = model.m_previewPercent * scaleDelta;
+                if (scale >= model.m_maxScale)
                 {
-                    val1 = model.m_maxScale / model.m_previewPercent;
+                    appliedDelta = model.m_maxScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_maxScale;
-                }else if( val<=model.m_minScale)
+                }else if( scale<=model.m_minScale)
                 {
-                    val1 = model.m_minScale / model.m_previewPercent;
+                    appliedDelta = model.m_minScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_minScale;
                 }
                 else
                 {
-                    model.m_previewPercent = val;
+                    model.m_previewPercent = scale;
                 }
 
                 // Clearing this makes the zoom work from the view center, not from a chosen point.
                 model.m_isReScaleByCenter = false;
             }
-            return val1;
+            return appliedDelta;
         }
         /// <summary>
         /// Scales by 1.1 and clamps only at the upper limit; the return value is the factor
@@ -423,23 +423,23 @@ namespace PreViewControl.SDL2_CS
             if (Models == null) return double.NaN;
 
             double scaleDelta = 1.1;
-            double val1 = scaleDelta;
+            double appliedDelta = scaleDelta;
             foreach (SDL2Model model in Models)
             {
-                double val = model.m_previewPercent * scaleDelta;
-                if (val >= model.m_maxScale)
+                double scale = model.m_previewPercent * scaleDelta;
+                if (scale >= model.m_maxScale)
                 {
-                    val1 = model.m_maxScale / model.m_previewPercent;
+                    appliedDelta = model.m_maxScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_maxScale;
                 }
                 else
                 {
-                    model.m_previewPercent = val;
+                    model.m_previewPercent = scale;
                 }
 
                 model.m_isReScaleByCenter = false;
             }
-            return val1;
+            return appliedDelta;
         }
         /// <summary>
         /// Scales by 0.9 and clamps only at the lower limit.
@@ -453,24 +453,24 @@ namespace PreViewControl.SDL2_CS
             if (Models == null) return double.NaN;
 
             double scaleDelta = 0.9;
-            double val1 = scaleDelta;
+            double appliedDelta = scaleDelta;
             foreach (SDL2Model model in Models)
             {
-                double val = model.m_previewPercent * scaleDelta;
-                if (val <= model.m_minScale)
+                double scale = model.m_previewPercent * scaleDelta;
+                if (scale <= model.m_minScale)
                 {
                    
-                    val1 = model.m_minScale / model.m_previewPercent;
+                    appliedDelta = model.m_minScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_minScale;
                 }
                 else
                 {
-                    model.m_previewPercent = val;
+                    model.m_previewPercent = scale;
                 }
 
                 model.m_isReScaleByCenter = false;
             }
-            return val1;
+            return appliedDelta;
         }
 
         /// <summary>
@@ -485,30 +485,30 @@ namespace PreViewControl.SDL2_CS
             List<SDL2Model> Models = DevRenders[devKey];
             if (Models == null) return double.NaN;
 
-            double val1 = scaleDevalue;
+            double appliedDelta = scaleDevalue;
             foreach (SDL2Model model in Models)
             {
-                double val = model.m_previewPercent * scaleDevalue;
-                if (val >= model.m_maxScale)
+                double scale = model.m_previewPercent * scaleDevalue;
+                if (scale >= model.m_maxScale)
                 {
-                    val1 = model.m_maxScale / model.m_previewPercent;
+                    appliedDelta = model.m_maxScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_maxScale;
                 }
-                else if (val <= model.m_minScale)
+                else if (scale <= model.m_minScale)
                 {
-                    val1 = model.m_minScale / model.m_previewPercent;
+                    appliedDelta = model.m_minScale / model.m_previewPercent;
                     model.m_previewPercent = model.m_minScale;
                 }
                 else
                 {
-                    model.m_previewPercent = val;
+                    model.m_previewPercent = scale;
                 }
                 model.m_ScaleCenterX = centerX;
                 model.m_ScaleCenterY = centerY;
                 
                 model.m_isReScaleByCenter = true;
             }
-            return val1;
+            return appliedDelta;
 
         }
         internal void SetMinScaleByKey(int devKey,double minScale)
@@ -573,7 +573,7 @@ namespace PreViewControl.SDL2_CS
         /// taken from the current image rect and the container, and offsetX/offsetY are rewritten
         /// to the delta actually used so the caller can stay in step.
         /// </summary>
-        internal void OffsetBykey(int devKey , bool isCheck, ref double offsetX,ref double offsetY)
+        internal void OffsetByKey(int devKey , bool isCheck, ref double offsetX,ref double offsetY)
         {
             if (!(DevRenders.Count > 0)) return;
             if (!DevRenders.ContainsKey(devKey)) return;
@@ -756,26 +756,23 @@ namespace PreViewControl.SDL2_CS
             if (Models == null) return ;
 
             SDL2Model model = Models.FirstOrDefault();
-            Rectangle ctner = model.GetContainerRect();
+            Rectangle container = model.GetContainerRect();
             SDL2.SDL.SDL_Rect r = new SDL2.SDL.SDL_Rect();
             r.x = 0;
             r.y = 0;
-            r.w = ctner.Width;
-            r.h = ctner.Height;
+            r.w = container.Width;
+            r.h = container.Height;
 
             int w = r.w;
             int h = r.h;
-            int depth;
-            int pitch;
-
-            depth = 32;
+            int depth = 32;
             // Four bytes per pixel to match the 32-bit depth of the surface.
-            pitch = w * 4;
+            int pitch = w * 4;
 
             IntPtr new_surface = SDL2.SDL.SDL_CreateRGBSurface(0, w, h, depth, 0x00FF0000, 0x0000FF00, 0x000000FF, 0);
 
-            SDL2.SDL.SDL_Surface ssf = (SDL2.SDL.SDL_Surface)Marshal.PtrToStructure(new_surface, typeof(SDL2.SDL.SDL_Surface));
-            IntPtr bufPtr = ssf.pixels;
+            SDL2.SDL.SDL_Surface surface = (SDL2.SDL.SDL_Surface)Marshal.PtrToStructure(new_surface, typeof(SDL2.SDL.SDL_Surface));
+            IntPtr bufPtr = surface.pixels;
                 lock (DevRenders)
                 {
                     SDL2.SDL.SDL_RenderReadPixels(model.pRender, ref r, 0, bufPtr, pitch);
@@ -800,20 +797,20 @@ namespace PreViewControl.SDL2_CS
 
             uint format = 255;
             int pitch = width * 3;
-            double val = size / width / height;
+            double bytesPerPixel = size / width / height;
             // The value 1.5 is never reached, because the division is integer division before it
             // becomes a double.
-            if (val == 2)
+            if (bytesPerPixel == 2)
             {
                 format = SDL2.SDL.SDL_PIXELFORMAT_YUY2;
                 pitch = width * 2;
             }
-            else if (val == 3)
+            else if (bytesPerPixel == 3)
             {
                 format = SDL2.SDL.SDL_PIXELFORMAT_BGR24;
                 pitch =  width * 3;
             }
-            else if (val == 1.5 || val == 1)
+            else if (bytesPerPixel == 1.5 || bytesPerPixel == 1)
             {
                 format = SDL2.SDL.SDL_PIXELFORMAT_IYUV;
                 pitch = width;
