@@ -119,7 +119,7 @@ namespace PreViewControl.SDL2_CS
         }
         #endregion
 
-        #region resize opration
+        #region resize operation
         /// <summary>
         /// The renderer is rebuilt at the new window size. The freed texture is forgotten and width
         /// and height are set to 0, so the next frame builds a new texture on the new renderer.
@@ -631,7 +631,7 @@ namespace PreViewControl.SDL2_CS
         }
         #endregion
 
-        #region / set video freeeze each windows
+        #region / set video freeze each window
         /// <summary>
         /// Unlike the other setters, this acts only on the model whose host handle matches, so a
         /// single view can be frozen on its own.
@@ -671,7 +671,7 @@ namespace PreViewControl.SDL2_CS
         }
         #endregion
 
-        #region / zen current screenshot
+        #region / rects of the current view
         /// <summary>
         /// Recalculates the first model's adjusted rect for the given frame size and returns it
         /// moved by the current pan offset.
